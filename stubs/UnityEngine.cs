@@ -42,7 +42,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            foreach (Component component in m_components.ToArray())
+            foreach (Component component in m_components)
                 component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(component, null);
         }
     }
