@@ -112,11 +112,11 @@ public class Script_PaletteManager : MonoBehaviour
             spawnBlocks.Add(new List<GameObject>(0));
             for(int j = 0; j < curBlocks[i].Count; j++)
             {
-                GameObject newblock = Instantiate(blockPrefab, startPos + new Vector3(i * 2, j * 1f,0), Quaternion.identity);
+                GameObject newblock = Instantiate(blockPrefab, startPos + new Vector3(i * 2, j,0), Quaternion.identity);
                 newblock.GetComponent<Renderer>().material.color = !curBlocks[i][j].active ? curPalette.cols[2] : curPalette.cols[2] - new Color(0.2f,0.2f,0.2f,0);
                 // Pitch rises with row height from 0.5 up to just under 1.5. With 10 rows, row 5
                 // gets 1.0.
-                newblock.GetComponent<AudioSource>().pitch = 0.5f + (((float)j*1f) / (((float)m_maxHeight) * 1f));
+                newblock.GetComponent<AudioSource>().pitch = 0.5f + (float)j / m_maxHeight;
                 spawnBlocks[i].Add(newblock);
             }
         }
