@@ -42,7 +42,7 @@ public class Script_PaletteManager : MonoBehaviour
 
         // The playhead index is m_curPos divided by blockWeight, rounded and clamped to the last
         // column. For example, 250 / 100 rounds to column 2 (RoundToInt rounds halves to even).
-        int curBlockNote = (Mathf.Clamp(Mathf.RoundToInt(m_curPos / blockWeight),0, m_maxWidth - 1));
+        int curBlockNote = Mathf.Clamp(Mathf.RoundToInt(m_curPos / blockWeight),0, m_maxWidth - 1);
 
         Vector3 newCamPos = new Vector3(spawnBlocks[curBlockNote][0].transform.position.x, this.gameObject.transform.position.y, this.gameObject.transform.position.z);
         this.gameObject.transform.position += (newCamPos - this.gameObject.transform.position) * 0.1f;
@@ -139,7 +139,7 @@ public class Script_PaletteManager : MonoBehaviour
                 
                 // Each block is active with roughly even odds and gets a random clip. The sounds
                 // array must not be empty.
-                curBlocks[i].Add(new synthblock(Random.Range(0f,20f) > 10f ? true : false, sounds[Random.Range(0,sounds.Length)]));
+                curBlocks[i].Add(new synthblock(Random.Range(0f,20f) > 10f, sounds[Random.Range(0,sounds.Length)]));
             }
         }
     }
